@@ -96,7 +96,7 @@ namespace CSBackup
             {
                 // With no argument, the default is config.xml in the working folder, for example
                 // C:\data gives C:\data\config.xml.
-                retStr = System.Environment.CurrentDirectory + "\\config.xml";
+                retStr = System.IO.Path.Combine(System.Environment.CurrentDirectory, "config.xml");
             }
 
             return retStr;

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using CSBackupWorkerLib.Util;
+using Convert = CSBackupWorkerLib.Util.Convert;
 
 namespace ConvertPathnameTest
 {
