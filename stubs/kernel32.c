@@ -31,7 +31,7 @@ unsigned int GetShortPathNameA(const char *longPath, char *buffer, unsigned int 
     return length;
 }
 
-long CreateHardLinkA(const char *newLink, const char *existing, void *securityAttributes)
+int CreateHardLinkA(const char *newLink, const char *existing, void *securityAttributes)
 {
     char localLink[4096], localExisting[4096];
     toLocal(localLink, newLink);

@@ -12,7 +12,7 @@ namespace ConvertPathnameTest
         /// failure; the error code is kept for Marshal.GetLastWin32Error.
         /// </summary>
         [DllImport("kernel32.dll", EntryPoint = "CreateHardLinkA", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
-        static extern long CreateHardLink(
+        static extern int CreateHardLink(
             string lpFileName,
             string lpExistingFileName,
             IntPtr lpSecurityAttributes);
