@@ -15,7 +15,7 @@ namespace CSBackup
         static void Main(string[] args)
         {
             // create logger: console
-            Logger logger = LoggerFactroy.getConsoleLogger();
+            Logger logger = LoggerFactory.getConsoleLogger();
             logVersion(logger);
 
             logger.logBegin();

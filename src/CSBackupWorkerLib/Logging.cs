@@ -48,7 +48,7 @@ namespace CSBackupWorkerLib.Logging
         }
     }
 
-    public static class LoggerFactroy
+    public static class LoggerFactory
     {
         public static Logger getConsoleLogger()
         {
